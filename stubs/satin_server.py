@@ -1,5 +1,4 @@
 # Stand-in for the Satin server: takes satin-ticket-set's form posts and keeps the sites in a JSON file.
-# python3 stubs/satin_server.py PORT STORE
 import json, os, sys
 from http.server import BaseHTTPRequestHandler, HTTPServer
 from urllib.parse import parse_qs
