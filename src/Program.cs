@@ -43,6 +43,7 @@ namespace satin_ticket_set
             {
                 var sp = new satinPost();
                 sp.add("action", "update-site-delete");
+                sp.add("site", p["site#"]);
                 int res = sp.post(g.WriteLog);
                 // A post result of 0 becomes exit code 1, 500 becomes 2002, and anything else
                 // becomes 2001.

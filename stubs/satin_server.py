@@ -14,7 +14,7 @@ class Handler(BaseHTTPRequestHandler):
         if form.get('action') == 'update-site':
             sites[form['site']] = {'update': form['update'], 'name': form['name']}
         elif form.get('action') == 'update-site-delete':
-            sites = {}
+            sites.pop(form['site'], None)
         else:
             return self.reply(400, 'unknown action')
         json.dump(sites, open(store, 'w'))

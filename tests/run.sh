@@ -22,7 +22,7 @@ has $t/ticket-set.txt "name=Demonstration Motor Inn"
 echo "site#=22|update=2026/12/14|name=A=B|" >$t/c.txt
 run 1 mode=update site#=5 command=$t/c.txt; has $t/store.json '"22": {"update": "2026/12/14", "name": "A"}'
 run 245 mode=update command=$t/none.txt
-run 1 mode=delete; has $t/store.json "{}"
+run 1 mode=delete site#=22; has $t/store.json 'Inn"}}'
 SATIN_URL=http://127.0.0.1:1/ run 209 mode=update
 
 echo "$pass passed, $fail failed"
