@@ -17,12 +17,10 @@ namespace satin_ticket_set
 
         private static int Main(string[] args)
         {
-            var executableDirectoryPath = G.getExecutablePath();
             // Parsed once just to read "path", so G can be built with that directory; the
             // arguments are then parsed again below.
             var p0 = G.getParameters(args, parameters);
-            executableDirectoryPath = p0["path"];
-            var g = new G("satin-ticket-set", "ticket-set.txt", executableDirectoryPath);
+            var g = new G("satin-ticket-set", "ticket-set.txt", p0["path"]);
             var p = G.getParameters(args, parameters);
             if (p.ContainsKey("help"))
             {
